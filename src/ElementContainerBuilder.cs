@@ -1,0 +1,10 @@
+namespace Fennorix.XML
+{
+    /// <summary>
+    /// Declares a document; yields the handler that validates its root.
+    /// </summary>
+    public interface ElementContainerBuilder
+    {
+        ElementContainerHandler GetElementContainerHandler();
+    }
+}
