@@ -104,6 +104,8 @@ namespace Fennorix.XML
 
         private void StartDocument()
         {
+            _stack.Clear();
+            _nextIndex = 0;
             _document.Begin();
         }
 
@@ -132,7 +134,9 @@ namespace Fennorix.XML
             {
                 do
                 {
-                    handler.Attribute(reader.NamespaceURI, reader.LocalName, reader.Value);
+                    // Namespace declarations are reported as attributes but belong to no element.
+                    if (reader.NamespaceURI != "http://www.w3.org/2000/xmlns/")
+                        handler.Attribute(reader.NamespaceURI, reader.LocalName, reader.Value);
                 }
                 while (reader.MoveToNextAttribute());
             }
